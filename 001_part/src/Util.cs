@@ -89,7 +89,7 @@ public class Util
                 case CaseStatus.DS_CASE_STATUS_CANCELLED:
                     return dsLanguage.GetText(strForm, "CaseStatusCancelled", LangID, "Avbrutet");
                 case CaseStatus.DS_CASE_STATUS_DONE:
-                    return dsLanguage.GetText(strForm, "CaseStatusDone", LangID, "Klart");
+                    return dsLanguage.GetText(strForm, "CaseStatusFinished", LangID, "Klart");
                 case CaseStatus.DS_CASE_STATUS_STOPPED:
                     return dsLanguage.GetText(strForm, "CaseStatusStopped", LangID, "Stoppat");
                 case CaseStatus.DS_CASE_STATUS_APPROVED:
