@@ -38,11 +38,26 @@ public class CategoryTests
                     "20 Software",
                     "20;01 " + two + "Office",
                 }, ((DataView)categories).Cast<DataRowView>().Select(row => row["Code"] + " " + row["Name"]));
+
+                // A failing query gives its connection back: App.config's pool holds only one.
+                Execute("ALTER TABLE CategoriesLevel3 RENAME TO Moved");
+                Exception failure = Assert.ThrowsAny<Exception>(() => frmcase_aspx.Run(p => Util.GetCaseCategories(p)));
+                Assert.Contains("CategoriesLevel3", failure.ToString());
+                Execute("ALTER TABLE Moved RENAME TO CategoriesLevel3");
             }
             finally
             {
                 server.Kill();
             }
+        }
+    }
+
+    static void Execute(string sql)
+    {
+        using (SqlConnection connection = new SqlConnection(ConfigurationManager.ConnectionStrings["DuoSTATIONConnectionString"].ConnectionString))
+        {
+            connection.Open();
+            new SqlCommand(sql, connection).ExecuteNonQuery();
         }
     }
 }

@@ -269,75 +269,81 @@ public class Util
         SqlCmd.Connection = SqlCon;
         SqlCmd.CommandText = "SELECT * FROM CategoriesLevel1 ORDER BY Code";
         SqlCon.Open();
-        SqlReader = SqlCmd.ExecuteReader();
-        while (SqlReader.Read())
+        try
         {
-            Row = T.NewRow();
-            Row[0] = SqlReader["Code"].ToString();
-            Row[1] = SqlReader["Name"].ToString();
-            T.Rows.Add(Row);
-        }
-        SqlReader.Close();
-
-        string S;
-        string Category1;
-        string Category2;
-        string Code;
-        // Level-2 rows are read in descending order and each is inserted right after its parent,
-        // so later (smaller) codes push earlier ones down; the children end up ascending under the
-        // parent. Example: codes B then A both inserted at i+1 give parent, A, B.
-        SqlCmd.CommandText = "SELECT * FROM CategoriesLevel2 ORDER BY Category1 DESC, Code DESC";
-        SqlReader = SqlCmd.ExecuteReader();
-        while (SqlReader.Read())
-        {
-            Category1 = SqlReader["Category1"].ToString();
-            Code = SqlReader["Code"].ToString();
-            S = Indent(P, 3) + SqlReader["Name"].ToString();
-            for (int i = 0; i < T.Rows.Count; i++)
+            SqlReader = SqlCmd.ExecuteReader();
+            while (SqlReader.Read())
             {
-                // Parent match compares the first column exactly; a level-2 row whose Category1
-                // has no level-1 row is never added, and a duplicate parent code receives a copy
-                // under each match.
-                if ((string)T.Rows[i][0] == Category1)
+                Row = T.NewRow();
+                Row[0] = SqlReader["Code"].ToString();
+                Row[1] = SqlReader["Name"].ToString();
+                T.Rows.Add(Row);
+            }
+            SqlReader.Close();
+
+            string S;
+            string Category1;
+            string Category2;
+            string Code;
+            // Level-2 rows are read in descending order and each is inserted right after its parent,
+            // so later (smaller) codes push earlier ones down; the children end up ascending under the
+            // parent. Example: codes B then A both inserted at i+1 give parent, A, B.
+            SqlCmd.CommandText = "SELECT * FROM CategoriesLevel2 ORDER BY Category1 DESC, Code DESC";
+            SqlReader = SqlCmd.ExecuteReader();
+            while (SqlReader.Read())
+            {
+                Category1 = SqlReader["Category1"].ToString();
+                Code = SqlReader["Code"].ToString();
+                S = Indent(P, 3) + SqlReader["Name"].ToString();
+                for (int i = 0; i < T.Rows.Count; i++)
                 {
-                    Row = T.NewRow();
-                    // Child codes are the parent code and own code joined by ";", e.g. "10;20",
-                    // which level 3 matches against below.
-                    Row[0] = T.Rows[i][0] + ";" + Code;
-                    Row[1] = S;
-                    T.Rows.InsertAt(Row, i + 1);
+                    // Parent match compares the first column exactly; a level-2 row whose Category1
+                    // has no level-1 row is never added, and a duplicate parent code receives a copy
+                    // under each match.
+                    if ((string)T.Rows[i][0] == Category1)
+                    {
+                        Row = T.NewRow();
+                        // Child codes are the parent code and own code joined by ";", e.g. "10;20",
+                        // which level 3 matches against below.
+                        Row[0] = T.Rows[i][0] + ";" + Code;
+                        Row[1] = S;
+                        T.Rows.InsertAt(Row, i + 1);
+                    }
+                }
+            }
+            SqlReader.Close();
+
+            // Same descending-order trick as level 2: grandchildren land ascending directly under
+            // their "Category1;Category2" row, above any later level-2 sibling.
+            SqlCmd.CommandText = "SELECT * FROM CategoriesLevel3 ORDER BY Category1 DESC, Category2 DESC, Code DESC";
+            SqlReader = SqlCmd.ExecuteReader();
+            while (SqlReader.Read())
+            {
+                Category1 = SqlReader["Category1"].ToString();
+                Category2 = SqlReader["Category2"].ToString();
+                Code = SqlReader["Code"].ToString();
+                // Six blanks nest level 3 visibly under the three-blank level 2 entries.
+                S = Indent(P, 6) + SqlReader["Name"].ToString();
+                // Count is re-read each pass because InsertAt grows the table; the inserted row at i+1
+                // is then visited, but its longer code cannot match the same key.
+                for (int i = 0; i < T.Rows.Count; i++)
+                {
+                    if ((string)T.Rows[i][0] == Category1 + ";" + Category2)
+                    {
+                        Row = T.NewRow();
+                        Row[0] = T.Rows[i][0] + ";" + Code;
+                        Row[1] = S;
+                        T.Rows.InsertAt(Row, i + 1);
+                    }
                 }
             }
         }
-        SqlReader.Close();
-
-        // Same descending-order trick as level 2: grandchildren land ascending directly under
-        // their "Category1;Category2" row, above any later level-2 sibling.
-        SqlCmd.CommandText = "SELECT * FROM CategoriesLevel3 ORDER BY Category1 DESC, Category2 DESC, Code DESC";
-        SqlReader = SqlCmd.ExecuteReader();
-        while (SqlReader.Read())
+        finally
         {
-            Category1 = SqlReader["Category1"].ToString();
-            Category2 = SqlReader["Category2"].ToString();
-            Code = SqlReader["Code"].ToString();
-            // Six blanks nest level 3 visibly under the three-blank level 2 entries.
-            S = Indent(P, 6) + SqlReader["Name"].ToString();
-            // Count is re-read each pass because InsertAt grows the table; the inserted row at i+1
-            // is then visited, but its longer code cannot match the same key.
-            for (int i = 0; i < T.Rows.Count; i++)
-            {
-                if ((string)T.Rows[i][0] == Category1 + ";" + Category2)
-                {
-                    Row = T.NewRow();
-                    Row[0] = T.Rows[i][0] + ";" + Code;
-                    Row[1] = S;
-                    T.Rows.InsertAt(Row, i + 1);
-                }
-            }
+            // The reader from the third query is left open here; closing the connection is what
+            // releases it, also when a query or read throws.
+            SqlCon.Close();
         }
-        // The reader from the third query is left open here; closing the connection is what
-        // releases it.
-        SqlCon.Close();
         return new DataView(T);
     }
 
