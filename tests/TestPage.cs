@@ -9,12 +9,12 @@ using System.Web.UI;
 // A page's code-behind class; its name keys the texts that Util.GetEnumTranslation asks for.
 public class frmCase : Page
 {
-    public Action<Page> Job;
+    public Action<Page> Call;
 
     protected override void OnLoad(EventArgs e)
     {
         base.OnLoad(e);
-        Job(this);
+        Call(this);
     }
 }
 
@@ -34,13 +34,13 @@ public class frmcase_aspx : frmCase
         field.SetValue(null, system);
     }
 
-    // Runs the job in the page's load as the site does, with the cookies the browser sent.
-    public static HttpContext Run(Action<Page> job, params HttpCookie[] cookies)
+    // Runs the Util call in the page's load as the site does, with the cookies the browser sent.
+    public static HttpContext Run(Action<Page> call, params HttpCookie[] cookies)
     {
         HttpContext context = new HttpContext(new HttpRequest("Default.aspx", "http://localhost/app/Default.aspx", ""), new HttpResponse(new StringWriter()));
         foreach (HttpCookie cookie in cookies)
             context.Request.Cookies.Add(cookie);
-        ((IHttpHandler)new frmcase_aspx { Job = job }).ProcessRequest(context);
+        ((IHttpHandler)new frmcase_aspx { Call = call }).ProcessRequest(context);
         return context;
     }
 
